@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.Serialization.Formatters;
+using System.Threading;
+using System.Windows;
+
+namespace RalraRia
+{
+    
+    public partial class App : Application
+    {
+        private Mutex mutex;
+
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            //解决显众CPU占用率过高
+            System.Windows.Media.RenderOptions.ProcessRenderMode = System.Windows.Interop.RenderMode.SoftwareOnly;
+            //开启一个互斥锁
+            mutex = new Mutex(true, "RalraRia",out bool ret);
+
+            if (!ret)
+            {
+                Environment.Exit(0);
+            }
+
+            PublicValue.InitPath();
+
+        }
+    }
+}
