@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Serialization.Formatters;
 using System.Threading;
 using System.Windows;
 
@@ -15,9 +14,9 @@ namespace RalraRia
             //解决显众CPU占用率过高
             System.Windows.Media.RenderOptions.ProcessRenderMode = System.Windows.Interop.RenderMode.SoftwareOnly;
             //开启一个互斥锁
-            mutex = new Mutex(true, "RalraRia",out bool ret);
+            mutex = new Mutex(true, "RalraRia",out bool createdNew);
 
-            if (!ret)
+            if (!createdNew)
             {
                 Environment.Exit(0);
             }
