@@ -1,4 +1,3 @@
-using IniParser.Model;
 using System;
 using System.IO;
 using System.Windows;
@@ -66,13 +65,10 @@ namespace RalraRia
                 showlanid = 1;
             }
 
-            string curname = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
             //加载默认资源
             string[] names = new string[] { "zh-CN", "en-US", "FR" };
-            ResourceDictionary NewResource = null;
-            string fileString = null;
-            fileString = string.Format("stringUpdate.{0}.xaml", names[showlanid]);
-            NewResource = System.Windows.Markup.XamlReader.Load(new System.Xml.XmlTextReader(AppDomain.CurrentDomain.BaseDirectory + "Language\\" + fileString)) as ResourceDictionary;
+            string fileString = string.Format("stringUpdate.{0}.xaml", names[showlanid]);
+            ResourceDictionary NewResource = System.Windows.Markup.XamlReader.Load(new XmlTextReader(AppDomain.CurrentDomain.BaseDirectory + "Language\\" + fileString)) as ResourceDictionary;
             if (NewResource != null)
             {
                 if (Application.Current.Resources.MergedDictionaries.Count > 0)
