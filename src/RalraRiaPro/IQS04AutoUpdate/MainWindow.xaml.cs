@@ -73,11 +73,11 @@ namespace RalraRia
             }
             if (System.IO.File.Exists(FsAppPath+"Update.ini"))
             {
-                IniParser.Model.IniData rtData = new IniParser.FileIniDataParser().ReadFile(FsAppPath+"Update.ini");
-                oldVersion = System.Convert.ToString(rtData["Version"]["version"]);
-                oldTime = System.Convert.ToString(rtData["Version"]["updatetime"]);
-                FsUpdateini = System.Convert.ToString(rtData["UpdatePath"]["UpdateINI"]);
-                FsUpdateexe = System.Convert.ToString(rtData["UpdatePath"]["UpdateEXE"]);
+                IniData rtData = new FileIniDataParser().ReadFile(FsAppPath+"Update.ini");
+                oldVersion = rtData["Version"]["version"];
+                oldTime = rtData["Version"]["updatetime"];
+                FsUpdateini = rtData["UpdatePath"]["UpdateINI"];
+                FsUpdateexe = rtData["UpdatePath"]["UpdateEXE"];
                 
                 DateTime.TryParse(oldTime,out oldDatetime);
             }
@@ -160,9 +160,9 @@ namespace RalraRia
             
             if (System.IO.File.Exists(FsDownPath + "update.ini"))
             {
-                IniParser.Model.IniData rtData = new IniParser.FileIniDataParser().ReadFile(FsDownPath + "Update.ini");
-                string nowVersion = System.Convert.ToString(rtData["Version"]["version"]);
-                if (DateTime.TryParse(System.Convert.ToString(rtData["Version"]["updatetime"]),out DateTime newDatetime))
+                IniData rtData = new FileIniDataParser().ReadFile(FsDownPath + "update.ini");
+                string nowVersion = rtData["Version"]["version"];
+                if (DateTime.TryParse(rtData["Version"]["updatetime"],out DateTime newDatetime))
                 {
                     //开始两个时间比对
                     if (DateTime.Compare(oldDatetime, newDatetime) >= 0)
