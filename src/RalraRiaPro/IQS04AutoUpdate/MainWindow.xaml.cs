@@ -297,7 +297,7 @@ namespace RalraRia
                 pc.Start();
                 return pc.StandardOutput.ReadToEnd();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }

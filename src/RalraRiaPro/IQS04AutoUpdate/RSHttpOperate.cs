@@ -46,7 +46,7 @@ namespace RalraRia
                     {
                         if (1 == mainWindow.Ftype)
                         {
-                            double percent = (double)totalDownloadedByte / fileTotalLength * 100;
+                            double percent = totalDownloadedByte / fileTotalLength * 100;
                             mainWindow.SetDownloadProgress((int)percent);
                         }
                     }
@@ -92,13 +92,13 @@ namespace RalraRia
             try
             {
                 httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
-                httpWebRequest.Timeout = ReadWriteTimeOut;
-                httpWebRequest.ReadWriteTimeout = TimeOutWait;
+                httpWebRequest.Timeout = TimeOutWait;
+                httpWebRequest.ReadWriteTimeout = ReadWriteTimeOut;
                 WebResponse webResponse = httpWebRequest.GetResponse();
                 httpWebRequest.Abort();
                 return webResponse.ContentLength;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (httpWebRequest != null)
                 {
