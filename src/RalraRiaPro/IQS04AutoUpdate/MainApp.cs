@@ -5,7 +5,7 @@ namespace RalraRia
     class MainApp
     {
         public static string g_strUpdateUrl = string.Empty;
-        public static int g_LanguageIndex = -1;
+        public static int g_LanguageId = -1;
         public static string g_Version = string.Empty;
         public static string s_Runexe;
 
@@ -20,7 +20,7 @@ namespace RalraRia
             }
             else if (args.Length >= 1)
             {
-                g_LanguageIndex = int.Parse(args[1]);
+                g_LanguageId = int.Parse(args[1]);
                 s_Runexe = args[0];
             }
 

@@ -55,13 +55,13 @@ namespace RalraRia
         public static void ReLoadLanguage()
         {
             int showlanid = 0;
-            if (MainApp.g_LanguageIndex == 2052) showlanid = 0;
-            else if (MainApp.g_LanguageIndex == 1033) showlanid = 1;
-            else if (MainApp.g_LanguageIndex == 1036 || MainApp.g_LanguageIndex == 2060 || MainApp.g_LanguageIndex == 3084 || MainApp.g_LanguageIndex == 5132 || MainApp.g_LanguageIndex == 4108)
+            if (MainApp.g_LanguageId == 2052) showlanid = 0;
+            else if (MainApp.g_LanguageId == 1033) showlanid = 1;
+            else if (MainApp.g_LanguageId == 1036 || MainApp.g_LanguageId == 2060 || MainApp.g_LanguageId == 3084 || MainApp.g_LanguageId == 5132 || MainApp.g_LanguageId == 4108)
                 showlanid = 2;
             else
             {
-                MainApp.g_LanguageIndex = 1033;
+                MainApp.g_LanguageId = 1033;
                 showlanid = 1;
             }
 
