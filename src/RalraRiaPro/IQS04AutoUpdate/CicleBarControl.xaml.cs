@@ -12,21 +12,21 @@ namespace RalraRia
     /// </summary>
     public partial class CicleBarControl : UserControl
     {
-        private int setStyle;
+        private int m_style;
         public CicleBarControl()
         {
             InitializeComponent();
-            setStyle = 0;
+            m_style = 0;
         }
 
         public void setTypeValue(int value)
         {
-            setStyle = value;
+            m_style = value;
         }
 
         public int getValue()
         {
-            return setStyle;
+            return m_style;
         }
 
 
@@ -52,7 +52,7 @@ namespace RalraRia
 
         public void setPrecent(int d)
         {
-            if (0 == setStyle)
+            if (0 == m_style)
                 return;
             Storyboard story = (Storyboard)this.Resources["fillstoryboard"];
             var keyframeanimation = (DoubleAnimationUsingKeyFrames)story.Children[0];
@@ -66,12 +66,12 @@ namespace RalraRia
 
         private void CicleBarControl_Loaded(object sender, RoutedEventArgs e)
         {
-            if (setStyle != 1)
+            if (m_style != 1)
             {
                 Storyboard sb = (Storyboard)this.Resources["mainstoryboard"];
                 sb.Begin();
 
-                if (0 == setStyle)
+                if (0 == m_style)
                 {
                     this.ShowLabel.Visibility = Visibility.Collapsed;
                 }
