@@ -50,7 +50,7 @@ namespace RalraRia
             };
         }
 
-        public void setPrecent(int d)
+        public void setPercent(int d)
         {
             if (0 == m_style)
                 return;

@@ -279,7 +279,7 @@ namespace RalraRia
 
         private void Controller_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            FoCicleBarControl.setPrecent((int)(this.controller.Value));
+            FoCicleBarControl.setPercent((int)(this.controller.Value));
         }
 
         public string RunCmd(string command)
